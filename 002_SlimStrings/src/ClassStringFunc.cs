@@ -74,7 +74,7 @@ namespace SlimStrings
                 {
                     if (TmpSTR2 != ch)
                     {
-                        if (CurrCount <= MyLimit)
+                        if (CurrCount < MyLimit)
                         {
                             TmpSTR += TmpSTR2;
                             CurrCount++;
