@@ -3,12 +3,12 @@ using System.Windows.Forms;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
-// Runs a call that may open a modal message box, closes the box and returns its caption and text.
+// Runs a call that may open modal message boxes, closes each and returns their captions and texts.
 static class MessageBoxCloser
 {
     public static string Run(Action call)
     {
-        string seen = null;
+        string seen = "";
         Timer timer = new Timer { Interval = 50 };
         timer.Tick += (s, e) =>
         {
@@ -16,7 +16,7 @@ static class MessageBoxCloser
                 if (f.Modal)
                 {
                     var text = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                    seen = f.Text + ": " + text?.GetValue(f);
+                    seen += f.Text + ": " + text?.GetValue(f) + "\n";
                     f.Close();
                     return;
                 }

@@ -17,7 +17,7 @@ namespace DocitOutlookAddIn
     {
 
         private ClassDB CDB = new ClassDB();
-        private ClassControlString CCS = new ClassControlString();
+        private ClassStringFunc CCS = new ClassStringFunc();
         private ClassImages CI = new ClassImages();
         private ClassFiles CF = new ClassFiles();
         public string GetClickOnceLocation()
@@ -106,7 +106,7 @@ namespace DocitOutlookAddIn
                         ClassPubVars.UserPassword = dr["Password"].ToString();
                         Byte.TryParse(dr["UserType"].ToString(), out ClassPubVars.UserType);
                         ClassPubVars.UserPermitions = dr["UserPermits"].ToString();
-                        ClassPubVars.UserFullName = dr["FirstName"].ToString() + " " + dr["Family"].ToString();
+                        ClassPubVars.UserFullName = dr["Name"].ToString() + " " + dr["Family"].ToString();
                         ClassPubVars.ImAdmin = false;
                         if (ClassPubVars.UserType == 8 || ClassPubVars.UserType == 9) { ClassPubVars.ImAdmin = true; }
                         res = true;

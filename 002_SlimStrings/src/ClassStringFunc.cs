@@ -195,6 +195,13 @@ namespace SlimStrings
 
             return ReturnVal;
         }
+        /// <summary>
+        /// Doubles each single quote, so that the value can stand inside a quoted SQL literal.
+        /// </summary>
+        public string FixComma(string Str)
+        {
+            return Str.Replace("'", "''");
+        }
         public string GetCharFullLength(char chr, int count)
         { 
           string ReturnVal = "";

@@ -1,0 +1,70 @@
+using System.Data;
+using System.Data.SqlClient;
+
+namespace SlimDbFunc
+{
+    // Small queries on a table. Each opens the connection it is handed when that is closed, and
+    // leaves it as it found it.
+    public class ClassDB
+    {
+        private object GetScalar(SqlConnection CN, string SqlStr)
+        {
+            bool WasClosed = CN.State == ConnectionState.Closed;
+            if (WasClosed) CN.Open();
+            try { return new SqlCommand(SqlStr, CN).ExecuteScalar(); }
+            finally { if (WasClosed) CN.Close(); }
+        }
+        private void Execute(SqlConnection CN, string SqlStr)
+        {
+            bool WasClosed = CN.State == ConnectionState.Closed;
+            if (WasClosed) CN.Open();
+            try { new SqlCommand(SqlStr, CN).ExecuteNonQuery(); }
+            finally { if (WasClosed) CN.Close(); }
+        }
+        /// <summary>
+        /// The first column of the first row that meets the condition, "" when there is none.
+        /// </summary>
+        public string GetOneFieldByCondition(SqlConnection CN, string TableName, string FieldName, string Condition)
+        {
+            object Val = GetScalar(CN, "select " + FieldName + " from " + TableName + " where " + Condition);
+            return Val == null ? "" : Val.ToString();
+        }
+        /// <summary>
+        /// The field of the first row in the given order, "" when no row meets the condition.
+        /// </summary>
+        public string GetLastRowFieldByWhere(SqlConnection CN, string TableName, string FieldName, string Condition, string OrderField, string Direction)
+        {
+            return GetOneFieldByCondition(CN, TableName, FieldName, Condition + " order by " + OrderField + " " + Direction);
+        }
+        /// <summary>
+        /// The highest value of the field, 0 when there is none; an empty condition takes every row.
+        /// </summary>
+        public int GetLastFieldNumByWhere(SqlConnection CN, string TableName, string FieldName, string Condition)
+        {
+            int Res = 0;
+            string SqlStr = "select max(" + FieldName + ") from " + TableName;
+            if (Condition != "") SqlStr += " where " + Condition;
+            int.TryParse(GetScalar(CN, SqlStr).ToString(), out Res);
+            return Res;
+        }
+        public bool CheckIfTableHasRowsByCondition(SqlConnection CN, string TableName, string Condition)
+        {
+            return GetOneFieldByCondition(CN, TableName, "count(*)", Condition) != "0";
+        }
+        public void DeleteByCondition(SqlConnection CN, string TableName, string Condition)
+        {
+            Execute(CN, "delete from " + TableName + " where " + Condition);
+        }
+        /// <summary>
+        /// Inserts the row when no row meets the condition.
+        /// </summary>
+        public void FillTableRowWithCondition(string ConnStr, string TableName, string Condition, string Fields, string Values)
+        {
+            SqlConnection CN = new SqlConnection(ConnStr);
+            if (CheckIfTableHasRowsByCondition(CN, TableName, Condition) == false)
+            {
+                Execute(CN, "insert into " + TableName + " (" + Fields + ") values (" + Values + ")");
+            }
+        }
+    }
+}
