@@ -16,7 +16,7 @@ public class AddInTests
 
     public AddInTests()
     {
-        SetInstallPath(AppDomain.CurrentDomain.BaseDirectory);
+        SetInstallPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestSettings"));
         Assert.True(db.CheckSettingsINIFile());
         ClassPubVars.FilesFolder = files;
         Sql("TRUNCATE Users, Cards, CardFiles, FilesFolders, Docs, DocAccessHistory, Kind_DocStatus;"
@@ -50,6 +50,18 @@ public class AddInTests
         string source = Path.Combine(NewFolder(), name);
         File.WriteAllText(source, content);
         MessageBoxCloser.Run(() => Assert.True(db.CopyFileToDestFolder(ClassPubVars.ConnStr, 1, 0, 1, 1, source, folder, false, false)));
+    }
+
+    // The ribbon button's arguments for an open mail with attachments a.txt and b.txt.
+    private static RibbonControlEventArgs OpenMail()
+    {
+        string source = NewFolder();
+        File.WriteAllText(Path.Combine(source, "a.txt"), "aaa");
+        File.WriteAllText(Path.Combine(source, "b.txt"), "bbb");
+        MailItem mail = new MailItem();
+        mail.Attachments.Add(Path.Combine(source, "a.txt"));
+        mail.Attachments.Add(Path.Combine(source, "b.txt"));
+        return new RibbonControlEventArgs(new RibbonControl(new Inspector(mail)));
     }
 
     [Fact]
@@ -168,13 +180,7 @@ public class AddInTests
     public void SaveAttachments_CheckedOnesFiledAndRecorded()
     {
         MessageBoxCloser.Run(() => Assert.True(db.GetUserInfo("dana", "1234")));
-        string source = NewFolder();
-        File.WriteAllText(Path.Combine(source, "a.txt"), "aaa");
-        File.WriteAllText(Path.Combine(source, "b.txt"), "bbb");
-        MailItem mail = new MailItem();
-        mail.Attachments.Add(Path.Combine(source, "a.txt"));
-        mail.Attachments.Add(Path.Combine(source, "b.txt"));
-        RibbonControlEventArgs e = new RibbonControlEventArgs(new RibbonControl(new Inspector(mail)));
+        RibbonControlEventArgs e = OpenMail();
         CheckedListBox list = new CheckedListBox();
         list.Items.Add("a.txt");
         list.Items.Add("b.txt");
@@ -199,5 +205,57 @@ public class AddInTests
         Assert.Contains("לא נשמר אף קובץ מצורף", shown);
         Assert.Equal(0, saved);
         Assert.Equal(1L, Sql("SELECT count(*) FROM Docs"));
+    }
+
+    [Fact]
+    public void RibbonButton_LogsInAndSavesTheCheckedAttachment()
+    {
+        if (Directory.Exists("/tmp/DocitTestFiles")) Directory.Delete("/tmp/DocitTestFiles", true);
+        string shown = "";
+        bool saving = false;
+        int logins = 0;
+        string[] listed = null;
+        Timer timer = new Timer { Interval = 100 };
+        timer.Tick += (s, ev) =>
+        {
+            Form f = Application.OpenForms[Application.OpenForms.Count - 1];
+            if (f is FormLogin && logins++ == 0)
+            {
+                f.Controls["txtUserName"].Text = "dana";
+                f.Controls["txtPassword"].Text = "1234";
+                ((Button)f.Controls["btnOK"]).PerformClick();
+            }
+            else if (f is FormSaveAttachments)
+            {
+                if (saving) return;
+                saving = true;
+                TreeView tv = (TreeView)f.Controls["tvFiles"];
+                tv.SelectedNode = tv.Nodes[0].Nodes[0];
+                ((CheckedListBox)f.Controls["chkAttachments"]).SetItemChecked(1, true);
+                // Saved after this tick: the timer does not tick again while its handler runs.
+                f.BeginInvoke((Action)(() =>
+                {
+                    try
+                    {
+                        ((Button)f.Controls["btnSave"]).PerformClick();
+                        ListView.ListViewItemCollection docs = ((ListView)f.Controls["lvDocs"]).Items, allDocs = ((ListView)f.Controls["lvAllDocs"]).Items;
+                        listed = new[] { docs.Count + " " + docs[0].Text, allDocs.Count + " " + allDocs[0].Text };
+                    }
+                    finally { f.Close(); }
+                }));
+            }
+            else if (f.Modal)
+            {
+                shown += f.Text;
+                f.Close();
+            }
+        };
+        timer.Start();
+        new RibbonDocit().btnSaveAttachments_Click(null, OpenMail());
+        timer.Dispose();
+        Assert.Equal("שמירת קבצים מצורפים", shown);
+        Assert.Equal(new[] { "1 b.txt", "1 b.txt" }, listed);
+        Assert.Equal("bbb", File.ReadAllText("/tmp/DocitTestFiles/Alpha/Contracts/b.txt"));
+        Assert.False(File.Exists("/tmp/DocitTestFiles/Alpha/Contracts/a.txt"));
     }
 }
