@@ -13,6 +13,7 @@ public class AddInTests
 {
     private readonly ClassDbGetSet db = new ClassDbGetSet();
     private readonly string files = NewFolder();
+    private const string IniFilesFolder = "/tmp/DocitTestFiles"; // tests/Settings.ini's FilesFolder
 
     public AddInTests()
     {
@@ -23,12 +24,12 @@ public class AddInTests
             + File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SampleData.sql")));
     }
 
-    internal static string NewFolder()
+    private static string NewFolder()
     {
         return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "docit-" + Guid.NewGuid().ToString("N"))).FullName;
     }
 
-    internal static void SetInstallPath(string folder)
+    private static void SetInstallPath(string folder)
     {
         Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(@"SOFTWARE\Sybebex\Docit").SetValue("InstallPath", folder);
     }
@@ -44,7 +45,7 @@ public class AddInTests
         }
     }
 
-    // Files a document the way the add-in does, then records a change of it by the user.
+    // Files a document the way the add-in does.
     private void FileDocument(string folder, string name, string content)
     {
         string source = Path.Combine(NewFolder(), name);
@@ -210,7 +211,7 @@ public class AddInTests
     [Fact]
     public void RibbonButton_LogsInAndSavesTheCheckedAttachment()
     {
-        if (Directory.Exists("/tmp/DocitTestFiles")) Directory.Delete("/tmp/DocitTestFiles", true);
+        if (Directory.Exists(IniFilesFolder)) Directory.Delete(IniFilesFolder, true);
         string shown = "";
         bool saving = false;
         int logins = 0;
@@ -255,7 +256,7 @@ public class AddInTests
         timer.Dispose();
         Assert.Equal("שמירת קבצים מצורפים", shown);
         Assert.Equal(new[] { "1 b.txt", "1 b.txt" }, listed);
-        Assert.Equal("bbb", File.ReadAllText("/tmp/DocitTestFiles/Alpha/Contracts/b.txt"));
-        Assert.False(File.Exists("/tmp/DocitTestFiles/Alpha/Contracts/a.txt"));
+        Assert.Equal("bbb", File.ReadAllText(IniFilesFolder + "/Alpha/Contracts/b.txt"));
+        Assert.False(File.Exists(IniFilesFolder + "/Alpha/Contracts/a.txt"));
     }
 }

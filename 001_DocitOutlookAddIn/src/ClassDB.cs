@@ -7,18 +7,12 @@ namespace SlimDbFunc
     // leaves it as it found it.
     public class ClassDB
     {
-        private object GetScalar(SqlConnection CN, string SqlStr)
+        // Runs the statement; a query gives the first column of its first row, null when it has none.
+        private object RunSql(SqlConnection CN, string SqlStr)
         {
             bool WasClosed = CN.State == ConnectionState.Closed;
             if (WasClosed) CN.Open();
             try { return new SqlCommand(SqlStr, CN).ExecuteScalar(); }
-            finally { if (WasClosed) CN.Close(); }
-        }
-        private void Execute(SqlConnection CN, string SqlStr)
-        {
-            bool WasClosed = CN.State == ConnectionState.Closed;
-            if (WasClosed) CN.Open();
-            try { new SqlCommand(SqlStr, CN).ExecuteNonQuery(); }
             finally { if (WasClosed) CN.Close(); }
         }
         /// <summary>
@@ -26,7 +20,7 @@ namespace SlimDbFunc
         /// </summary>
         public string GetOneFieldByCondition(SqlConnection CN, string TableName, string FieldName, string Condition)
         {
-            object Val = GetScalar(CN, "select " + FieldName + " from " + TableName + " where " + Condition);
+            object Val = RunSql(CN, "select " + FieldName + " from " + TableName + " where " + Condition);
             return Val == null ? "" : Val.ToString();
         }
         /// <summary>
@@ -44,7 +38,7 @@ namespace SlimDbFunc
             int Res = 0;
             string SqlStr = "select max(" + FieldName + ") from " + TableName;
             if (Condition != "") SqlStr += " where " + Condition;
-            int.TryParse(GetScalar(CN, SqlStr).ToString(), out Res);
+            int.TryParse(RunSql(CN, SqlStr).ToString(), out Res);
             return Res;
         }
         public bool CheckIfTableHasRowsByCondition(SqlConnection CN, string TableName, string Condition)
@@ -53,7 +47,7 @@ namespace SlimDbFunc
         }
         public void DeleteByCondition(SqlConnection CN, string TableName, string Condition)
         {
-            Execute(CN, "delete from " + TableName + " where " + Condition);
+            RunSql(CN, "delete from " + TableName + " where " + Condition);
         }
         /// <summary>
         /// Inserts the row when no row meets the condition.
@@ -63,7 +57,7 @@ namespace SlimDbFunc
             SqlConnection CN = new SqlConnection(ConnStr);
             if (CheckIfTableHasRowsByCondition(CN, TableName, Condition) == false)
             {
-                Execute(CN, "insert into " + TableName + " (" + Fields + ") values (" + Values + ")");
+                RunSql(CN, "insert into " + TableName + " (" + Fields + ") values (" + Values + ")");
             }
         }
     }

@@ -74,7 +74,7 @@ namespace DocitOutlookAddIn
             string SelectedPath = tvFiles.SelectedNode.FullPath;
             CDGS.FillFilesTabs(ClassPubVars.ConnStr, tvFiles, "", -1, -1);
             tvFiles.SelectedNode = FindNode(tvFiles.Nodes, SelectedPath);
-            FillDocs();
+            if (tvFiles.SelectedNode == null) FillDocs(); // else AfterSelect has filled it
             FillAllDocs();
         }
         private TreeNode FindNode(TreeNodeCollection Nodes, string FullPath)
