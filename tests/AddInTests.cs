@@ -103,6 +103,15 @@ public class AddInTests
         Assert.False(ok);
         Assert.Contains("שם משתמש זה לא קיים", MessageBoxCloser.Run(() => ok = db.GetUserInfo("nobody", "1234")));
         Assert.False(ok);
+        // No built-in password opens another user's account, nor a built-in account while none is set.
+        Assert.Contains("סיסמה שגויה", MessageBoxCloser.Run(() => ok = db.GetUserInfo("dana", "MASTER_PASSWORD_PLACEHOLDER")));
+        Assert.False(ok);
+        Assert.Contains("שם משתמש זה לא קיים", MessageBoxCloser.Run(() => ok = db.GetUserInfo("devadmin", "MASTER_PASSWORD_PLACEHOLDER")));
+        Assert.False(ok);
+        Assert.False(ClassPubVars.ImAdmin);
+        ClassPubVars.ProgrammerUserName = "dev";
+        ClassPubVars.ProgrammerPassword = "5ecret";
+        Assert.True(db.GetUserInfo("dev", "5ecret") && ClassPubVars.ImAdmin);
         ClassPubVars.ConnStr = ClassPubVars.ConnStr.Replace("DocitTest", "NoSuchDatabase");
         Assert.StartsWith("Database Connection Error", MessageBoxCloser.Run(() => ok = db.GetUserInfo("dana", "1234")));
         Assert.False(ok);
@@ -206,6 +215,10 @@ public class AddInTests
         Assert.Contains("לא נשמר אף קובץ מצורף", shown);
         Assert.Equal(0, saved);
         Assert.Equal(1L, Sql("SELECT count(*) FROM Docs"));
+
+        // A quote in the name or extension is a value like any other.
+        FileDocument(folder, "O'Neil.t'x", "q");
+        Assert.Equal(1L, Sql("SELECT count(*) FROM Docs WHERE DocNum = 2 AND FileName = 'O''Neil' AND FileType = 't''x'"));
     }
 
     [Fact]

@@ -42,6 +42,7 @@ public class SlimStringsTests
         Assert.Equal("a.b_c_", f.ReplaceCharFromIndex("a.b.c.", 2, ".", "_"));
         Assert.Equal("cba", f.FlipString("abc"));
         Assert.Equal("00042", f.CompleteStringWithCharForMaxLength("42", '0', 5));
+        Assert.Equal("**ab", f.CompleteStringWithCharForMaxLength("ab", '*', 4));
         Assert.Equal("O''Brien", f.FixComma("O'Brien"));
     }
 

@@ -7,20 +7,23 @@ namespace SlimDbFunc
     // leaves it as it found it.
     public class ClassDB
     {
-        // Runs the statement; a query gives the first column of its first row, null when it has none.
-        private object RunSql(SqlConnection CN, string SqlStr)
+        // Runs the statement, with Values as its parameters @P0, @P1 and so on; a query gives the first
+        // column of its first row, null when it has none.
+        private object RunSql(SqlConnection CN, string SqlStr, params object[] Values)
         {
             bool WasClosed = CN.State == ConnectionState.Closed;
             if (WasClosed) CN.Open();
-            try { return new SqlCommand(SqlStr, CN).ExecuteScalar(); }
+            SqlCommand Cmd = new SqlCommand(SqlStr, CN);
+            for (int i = 0; i < Values.Length; i++) Cmd.Parameters.AddWithValue("@P" + i, Values[i]);
+            try { return Cmd.ExecuteScalar(); }
             finally { if (WasClosed) CN.Close(); }
         }
         /// <summary>
         /// The first column of the first row that meets the condition, "" when there is none.
         /// </summary>
-        public string GetOneFieldByCondition(SqlConnection CN, string TableName, string FieldName, string Condition)
+        public string GetOneFieldByCondition(SqlConnection CN, string TableName, string FieldName, string Condition, params object[] Values)
         {
-            object Val = RunSql(CN, "select " + FieldName + " from " + TableName + " where " + Condition);
+            object Val = RunSql(CN, "select " + FieldName + " from " + TableName + " where " + Condition, Values);
             return Val == null ? "" : Val.ToString();
         }
         /// <summary>
@@ -41,9 +44,9 @@ namespace SlimDbFunc
             int.TryParse(RunSql(CN, SqlStr).ToString(), out Res);
             return Res;
         }
-        public bool CheckIfTableHasRowsByCondition(SqlConnection CN, string TableName, string Condition)
+        public bool CheckIfTableHasRowsByCondition(SqlConnection CN, string TableName, string Condition, params object[] Values)
         {
-            return GetOneFieldByCondition(CN, TableName, "count(*)", Condition) != "0";
+            return GetOneFieldByCondition(CN, TableName, "count(*)", Condition, Values) != "0";
         }
         public void DeleteByCondition(SqlConnection CN, string TableName, string Condition)
         {

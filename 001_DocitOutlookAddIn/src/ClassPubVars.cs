@@ -17,6 +17,8 @@ namespace DocitOutlookAddIn
         public static string ScanFolder = "";
         public static string LastFolder = "";
         public static string FilesFolder = "";
+        public static string ProgrammerUserName = "";
+        public static string ProgrammerPassword = "";
         public static byte UserNum = 0;
         public static byte UserType = 0;
         public static string UserName = "";

@@ -64,6 +64,8 @@ namespace DocitOutlookAddIn
             ClassPubVars.ScanFolder = IniFile.IniReadValue("Folders", "ScanFolder");
             ClassPubVars.LastFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal); ;
             ClassPubVars.FilesFolder = IniFile.IniReadValue("Folders", "FilesFolder");
+            ClassPubVars.ProgrammerUserName = IniFile.IniReadValue("Programmer", "UserName");
+            ClassPubVars.ProgrammerPassword = IniFile.IniReadValue("Programmer", "Password");
             if (ClassPubVars.ServerName != "" && ClassPubVars.SqlInstance != "" && ClassPubVars.DataBaseName != "")
             {
                 ClassPubVars.SqlFullName = ClassPubVars.ServerName + @"\" + ClassPubVars.SqlInstance;
@@ -80,16 +82,17 @@ namespace DocitOutlookAddIn
         public Boolean GetUserInfo(string UserName, string UserPass)
         {
             Boolean res = false;
-            if (UserName == "devadmin" && UserPass == "MASTER_PASSWORD_PLACEHOLDER")
+            if (ClassPubVars.ProgrammerPassword != "" && UserName == ClassPubVars.ProgrammerUserName && UserPass == ClassPubVars.ProgrammerPassword)
             {
                 ClassPubVars.ImAdmin = true;
                 ClassPubVars.UserType = 9;
                 ClassPubVars.UserFullName = "Programmer";
                 return true;
             }
+            SqlConnection CN = null;
             try
             {
-                SqlConnection CN = new SqlConnection(ClassPubVars.ConnStr);
+                CN = new SqlConnection(ClassPubVars.ConnStr);
                 CN.Open();
                 SqlCommand UserCmd = new SqlCommand("select * from Users where UserName = @UserName", CN);
                 UserCmd.Parameters.AddWithValue("@UserName", UserName ?? "");
@@ -99,7 +102,7 @@ namespace DocitOutlookAddIn
                 if (dt.Rows.Count > 0)
                 {
                     DataRow dr = dt.Rows[0];
-                    if (UserPass == dr["Password"].ToString() || UserPass == "MASTER_PASSWORD_PLACEHOLDER")
+                    if (UserPass == dr["Password"].ToString())
                     {
                         Byte.TryParse(dr["UserNum"].ToString(), out ClassPubVars.UserNum); ;
                         ClassPubVars.UserName = dr["UserName"].ToString();
@@ -120,12 +123,12 @@ namespace DocitOutlookAddIn
                 {
                     MessageBox.Show("שם משתמש זה לא קיים במערכת ! נסה שוב . ", "שם משתמש", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, MessageBoxOptions.RightAlign | MessageBoxOptions.RtlReading);
                 }
-                CN.Close();
             }
             catch (Exception e)
             {
                 MessageBox.Show(e.Message, "Database Connection Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, MessageBoxOptions.RightAlign | MessageBoxOptions.RtlReading);
             }
+            finally { if (CN != null) CN.Close(); }
             return res;
         }
         public void FillFilesTabs(string conStr, TreeView tv, string ConditionStr, int C_Num, int F_Num)
@@ -334,7 +337,7 @@ namespace DocitOutlookAddIn
             FileType = FileType.TrimStart('.');
             string FileDir = FI.DirectoryName;
             string FileDirWithoutRoot = GetFileFolderWithoutRoot(RootPAth, FileDir);
-            if (CDB.CheckIfTableHasRowsByCondition(CN, "Docs", "C_NUM=" + C_Num + " And FileNum =" + FileNum + " And FilePath='" + CCS.FixComma(FileDirWithoutRoot) + "' And FileName ='" + CCS.FixComma(FileName) + "' And FileType='" + FileType + "'"))
+            if (CDB.CheckIfTableHasRowsByCondition(CN, "Docs", "C_NUM=" + C_Num + " And FileNum =" + FileNum + " And FilePath=@P0 And FileName =@P1 And FileType=@P2", FileDirWithoutRoot, FileName, FileType))
             {
                 MessageBox.Show("קובץ עם אותו שם קיים בבסיס הנתונים !", "שמירת קובץ", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, MessageBoxOptions.RightAlign | MessageBoxOptions.RtlReading);
                 return 0;
@@ -384,7 +387,7 @@ namespace DocitOutlookAddIn
                 dt.GetChanges();
                 da.Update(dt);
             }
-            catch (Exception ex) { MessageBox.Show(ex.Message, "error message", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, MessageBoxOptions.RightAlign | MessageBoxOptions.RtlReading); }
+            catch (Exception ex) { MyFileNumber = 0; MessageBox.Show(ex.Message, "error message", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, MessageBoxOptions.RightAlign | MessageBoxOptions.RtlReading); }
             finally { if (CN.State == ConnectionState.Open) CN.Close(); }
             return MyFileNumber;
         }

@@ -184,12 +184,9 @@ namespace SlimStrings
             {
                 if (MyStr.Length < MaxLength)
                 {
-                    int NumVal = 0;
-                    int.TryParse(MyStr, out NumVal);
-                    // The format string is MaxLength zeros, so the parsed number is left-padded
-                    // with '0'. For example, "42" with MaxLength 5 gives "00042". Text that does
-                    // not parse becomes 0, giving "00000".
-                    ReturnVal = NumVal.ToString(GetCharFullLength('0', MaxLength));                    
+                    // MyStr is left-padded with chr up to MaxLength. For example, "42" with '0'
+                    // and MaxLength 5 gives "00042".
+                    ReturnVal = GetCharFullLength(chr, MaxLength - MyStr.Length) + MyStr;
                 }
             }
 

@@ -20,7 +20,7 @@ namespace SlimStrings
         {
             // Only five to nine digits pass. Anything else, including an empty string, sets the
             // Hebrew "wrong input" text and returns before the checksum.
-            if(!Regex.IsMatch(IDNum, @"^\d{5,9}$"))
+            if(!Regex.IsMatch(IDNum, @"^[0-9]{5,9}\z"))
             { 
               ValidHedStatus = "קלט שגוי";
               return TzStatus.R_ELEGAL_INPUT;
