@@ -4,7 +4,7 @@
 # the SQL files given after the Settings.ini.
 set -euo pipefail
 here="$(cd "$(dirname "$0")" && pwd)"
-ini="${1:-$here/../../001_DocitOutlookAddIn/Settings.ini}"
+ini="${1:-$here/../../DocitOutlookAddIn/Settings.ini}"
 more=(); for sql in "${@:2}"; do more+=(-f "$sql"); done
 value() { sed -n "s/^$1 *= *//p" "$ini" | tr -d '\r' | head -n 1; }
 user="$(value UserName)"; password="$(value Password)"; database="$(value DataBaseName)"
@@ -14,4 +14,4 @@ SELECT format('CREATE ROLE %I LOGIN PASSWORD %L', :'u', :'p') WHERE NOT EXISTS (
 SELECT format('CREATE DATABASE %I OWNER %I ENCODING UTF8 TEMPLATE template0', :'d', :'u') WHERE NOT EXISTS (SELECT FROM pg_database WHERE datname = :'d')\gexec
 SQL
 PGOPTIONS="-c client_min_messages=warning" PGPASSWORD="$password" psql -q -v ON_ERROR_STOP=1 -h localhost -U "$user" -d "$database" \
-  -f "$here/tsql.sql" -f "$here/../../001_DocitOutlookAddIn/Schema.sql" "${more[@]}"
+  -f "$here/tsql.sql" -f "$here/../../DocitOutlookAddIn/Schema.sql" "${more[@]}"
