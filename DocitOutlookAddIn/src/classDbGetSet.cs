@@ -22,11 +22,10 @@ namespace DocitOutlookAddIn
         private ClassFiles CF = new ClassFiles();
         public string GetClickOnceLocation()
         {
-            System.Reflection.Assembly a = System.Reflection.Assembly.GetExecutingAssembly();
-            string b = a.Location;
-            Uri c = new Uri(a.CodeBase);
-            string d = System.IO.Path.GetDirectoryName(c.LocalPath.ToString());
-            return d;
+            System.Reflection.Assembly MyAssembly = System.Reflection.Assembly.GetExecutingAssembly();
+            Uri CodeBaseUri = new Uri(MyAssembly.CodeBase);
+            string AssemblyFolder = System.IO.Path.GetDirectoryName(CodeBaseUri.LocalPath);
+            return AssemblyFolder;
         }
         public bool CheckSettingsINIFile()
         {
@@ -180,10 +179,10 @@ namespace DocitOutlookAddIn
             TreeNode RetNode = null;
             TreeNode[] SubNodes;
             if (CN.State == ConnectionState.Closed) CN.Open();
-            string HavyClientsStr = "select * from CardFiles where C_NUM =" + CardNum + Condition;
-            if (MyFileNum != -1) { HavyClientsStr += " And FileNum =" + MyFileNum; }
-            HavyClientsStr = HavyClientsStr + " order by FileRefNum asc";
-            SqlDataAdapter da = new SqlDataAdapter(HavyClientsStr, CN);
+            string sqlstr = "select * from CardFiles where C_NUM =" + CardNum + Condition;
+            if (MyFileNum != -1) { sqlstr += " And FileNum =" + MyFileNum; }
+            sqlstr = sqlstr + " order by FileRefNum asc";
+            SqlDataAdapter da = new SqlDataAdapter(sqlstr, CN);
             DataTable dt = new DataTable();
             da.Fill(dt);
             int MyFileNumber = 0; string MyFileRefNum = ""; string MyFileName = "";
@@ -210,7 +209,7 @@ namespace DocitOutlookAddIn
             CN.Close();
             return RetNode;
         }
-        public void GetCardFileFolders(TreeView tv, TreeNode CardFileNodeNode, string conStr, string TableName, int CardNum, int FileNum, string RootFolder)
+        public void GetCardFileFolders(TreeView tv, TreeNode CardFileNode, string conStr, string TableName, int CardNum, int FileNum, string RootFolder)
         {
             SqlConnection CN = new SqlConnection(conStr);
             string MyCardName = CDB.GetOneFieldByCondition(CN, "Cards", "CardName", "C_NUM=" + CardNum);
@@ -221,7 +220,7 @@ namespace DocitOutlookAddIn
                 FilePath = RootFolder + @"\" + MyCardName + @"\" + MyCardFileName;
             }
             else FilePath = RootFolder;
-            GetDirectoriesToTreeNode(tv, CardFileNodeNode, FilePath, conStr, TableName, CardNum, FileNum);
+            GetDirectoriesToTreeNode(tv, CardFileNode, FilePath, conStr, TableName, CardNum, FileNum);
         }
         public void GetDirectoriesToTreeNode(TreeView tv, TreeNode parentNode, string path, string conStr, string TableName, int CardNum, int FileNum)
         {
@@ -230,7 +229,7 @@ namespace DocitOutlookAddIn
             string[] directories = Directory.GetDirectories(path);
             Array.Sort(directories);
             string NoteText = "";
-            string MyREcColor = "";
+            string MyRecColor = "";
             string MyRelativePath = "";
             for (int i = 0; i < directories.Length; i++)
             {
@@ -242,8 +241,8 @@ namespace DocitOutlookAddIn
                 if (NoteText != "") NewNode.Text = NoteText;
                 else NewNode.Text = directories[i].Substring(directories[i].LastIndexOf("\\") + 1);
                 NewNode.ImageIndex = 2; NewNode.SelectedImageIndex = 3;
-                MyREcColor = GetFieldFromTable(conStr, TableName, "Color", "(C_NUM=" + CardNum + " And FileNum=" + FileNum + " And FolderPath='" + MyRelativePath + "')");
-                if (MyREcColor != "") NewNode.BackColor = Color.FromName(MyREcColor);
+                MyRecColor = GetFieldFromTable(conStr, TableName, "Color", "(C_NUM=" + CardNum + " And FileNum=" + FileNum + " And FolderPath='" + MyRelativePath + "')");
+                if (MyRecColor != "") NewNode.BackColor = Color.FromName(MyRecColor);
                 DirectoryInfo subDir = new DirectoryInfo(directories[i]);
                 ChangeFolderDesignIfHasFiles(tv, NewNode, directories[i]);
                 parentNode.Nodes.Add(NewNode);
@@ -256,8 +255,8 @@ namespace DocitOutlookAddIn
         }
         public void ChangeFolderDesignIfHasFiles(TreeView tv, TreeNode tn, string FolderPath)
         {
-            DirectoryInfo diBin = new DirectoryInfo(FolderPath);
-            FileInfo[] FIList = diBin.GetFiles();
+            DirectoryInfo FolderInfo = new DirectoryInfo(FolderPath);
+            FileInfo[] FIList = FolderInfo.GetFiles();
             if (FIList.Length > 0)
             {// Set Bold
                 tn.NodeFont = new Font(tv.Font.Name, tv.Font.Size, FontStyle.Bold);
@@ -327,7 +326,7 @@ namespace DocitOutlookAddIn
             da.Update(dt);
             CN.Close();
         }
-        public int SaveFileDetailsToDb(string conStr, string Action, int RecNum, int C_Num, int FileNum, string RootPAth, string FilePath,
+        public int SaveFileDetailsToDb(string conStr, string Action, int RecNum, int C_Num, int FileNum, string RootPath, string FilePath,
             DateTime AttachDate, int UserNum, string Description, int ArchYear, int ArchMonth)
         {
             SqlConnection CN = new SqlConnection(conStr);
@@ -336,13 +335,13 @@ namespace DocitOutlookAddIn
             string FileType = FI.Extension;
             FileType = FileType.TrimStart('.');
             string FileDir = FI.DirectoryName;
-            string FileDirWithoutRoot = GetFileFolderWithoutRoot(RootPAth, FileDir);
+            string FileDirWithoutRoot = GetFileFolderWithoutRoot(RootPath, FileDir);
             if (CDB.CheckIfTableHasRowsByCondition(CN, "Docs", "C_NUM=" + C_Num + " And FileNum =" + FileNum + " And FilePath=@P0 And FileName =@P1 And FileType=@P2", FileDirWithoutRoot, FileName, FileType))
             {
                 MessageBox.Show("קובץ עם אותו שם קיים בבסיס הנתונים !", "שמירת קובץ", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, MessageBoxOptions.RightAlign | MessageBoxOptions.RtlReading);
                 return 0;
             }
-            int MyFileNumber = 0;
+            int MyDocNumber = 0;
             try
             {
                 if (CN.State == ConnectionState.Closed) CN.Open();
@@ -364,14 +363,14 @@ namespace DocitOutlookAddIn
                     dr["DocNum"] = LastDocNumber;
                     string UsersList = CDB.GetOneFieldByCondition(CN2, "Cards", "UsersList", "C_NUM=" + C_Num);
                     dr["UsersAccessList"] = UsersList;
-                    MyFileNumber = LastDocNumber;
+                    MyDocNumber = LastDocNumber;
                 }
                 else if (Action == "Update")
                 {
                     if (dt.Rows.Count > 0)
                     {
                         dr = dt.Rows[0];
-                        if (dr.IsNull("DocNum") == false) int.TryParse(dr["DocNum"].ToString(), out MyFileNumber);
+                        if (dr.IsNull("DocNum") == false) int.TryParse(dr["DocNum"].ToString(), out MyDocNumber);
                     }
                 }
                 dr["C_NUM"] = C_Num;
@@ -387,17 +386,17 @@ namespace DocitOutlookAddIn
                 dt.GetChanges();
                 da.Update(dt);
             }
-            catch (Exception ex) { MyFileNumber = 0; MessageBox.Show(ex.Message, "error message", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, MessageBoxOptions.RightAlign | MessageBoxOptions.RtlReading); }
+            catch (Exception ex) { MyDocNumber = 0; MessageBox.Show(ex.Message, "error message", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, MessageBoxOptions.RightAlign | MessageBoxOptions.RtlReading); }
             finally { if (CN.State == ConnectionState.Open) CN.Close(); }
-            return MyFileNumber;
+            return MyDocNumber;
         }
         public void CreateFileFolder(string FilesFolder, int c_num, int filenum, string FolderPath, string Color, int OrderNum)
         {
             if (!Directory.Exists(FolderPath)) //if it doesn't exist, create
             {
                 Directory.CreateDirectory(FolderPath); // Try to create the directory.
-                DirectoryInfo diBin = new DirectoryInfo(FolderPath);
-                string MyFolderName = CCS.FixComma(diBin.Name);
+                DirectoryInfo FolderInfo = new DirectoryInfo(FolderPath);
+                string MyFolderName = CCS.FixComma(FolderInfo.Name);
                 string relativeFolderPath = CCS.FixComma(GetFileFolderWithoutRoot(FilesFolder, FolderPath));
                 string recordPathCondition = "C_Num=" + c_num + " And FileNum=" + filenum + " And FolderPath ='" + relativeFolderPath + "'";
                 CDB.FillTableRowWithCondition(ClassPubVars.ConnStr, "FilesFolders", recordPathCondition, "C_Num,FileNum,FolderPath,Description,Color,OrderNum", c_num + "," + filenum + ",'" + relativeFolderPath + "','" + MyFolderName + "','" + Color + "'," + OrderNum);
@@ -444,7 +443,7 @@ namespace DocitOutlookAddIn
             string MyFileName = "";
             string MyFileType = "";
             string MyFilePath = "";
-            string CurrentFolder = "";
+            string CurrentFile = "";
             FileInfo MyFI;
             int tmpNum = 0;
             string UserName = "";
@@ -462,7 +461,7 @@ namespace DocitOutlookAddIn
                     MyFilePath = ""; if (SDR["FilePath"] != null) MyFilePath = SDR["FilePath"].ToString();
                     if (MyFileName != "")
                     {
-                        CurrentFolder = ParentFolder + @"\" + MyFilePath + @"\" + MyFileName + "." + MyFileType;
+                        CurrentFile = ParentFolder + @"\" + MyFilePath + @"\" + MyFileName + "." + MyFileType;
                         ListViewItem item1 = new ListViewItem("", 0); item1.Tag = SDR["RecNum"].ToString();
                         for (int kk = 0; kk < lv.Columns.Count - 1; kk++) item1.SubItems.Add("");
                         item1.SubItems[0].Text = MyFileName + "." + MyFileType;
@@ -502,10 +501,10 @@ namespace DocitOutlookAddIn
                             UserName = CDB.GetOneFieldByCondition(CN, "Users", "Name + ' ' + Family as UserFullName", "UserNum =" + tmpNum);
                             item1.SubItems[9].Text = UserName;
                         }
-                        if (File.Exists(CurrentFolder) == true)
+                        if (File.Exists(CurrentFile) == true)
                         {
-                            MyFI = new FileInfo(CurrentFolder);
-                            CI.SetIconToListViewItem_FromWindowsOriginalIcon(item1, CurrentFolder, imglist, MyHandle);
+                            MyFI = new FileInfo(CurrentFile);
+                            CI.SetIconToListViewItem_FromWindowsOriginalIcon(item1, CurrentFile, imglist, MyHandle);
                         }
                         else
                         { item1.Font = new Font("Arial", 9, FontStyle.Strikeout); }
@@ -576,7 +575,7 @@ namespace DocitOutlookAddIn
             SqlConnection CN = new SqlConnection(ClassPubVars.ConnStr);
             string MyFileName = "";
             string MyFileType = "";
-            string CurrentFolder = "";
+            string CurrentFile = "";
             FileInfo MyFI;
             string MyFileSize = "";
             int tmpNum = 0;
@@ -602,9 +601,9 @@ namespace DocitOutlookAddIn
                         if (MyFileName != "")
                         {
                             if (MyFolder != "")
-                                CurrentFolder = MyFolder + @"\" + MyFileName + "." + MyFileType;
+                                CurrentFile = MyFolder + @"\" + MyFileName + "." + MyFileType;
                             else
-                                CurrentFolder = ClassPubVars.FilesFolder + @"\" + SDR["FilePath"].ToString() + @"\" + MyFileName + "." + MyFileType;
+                                CurrentFile = ClassPubVars.FilesFolder + @"\" + SDR["FilePath"].ToString() + @"\" + MyFileName + "." + MyFileType;
 
                             item1 = new ListViewItem(MyFileName + "." + MyFileType, 0);
                             item1.Tag = SDR["RecNum"].ToString();
@@ -637,16 +636,16 @@ namespace DocitOutlookAddIn
                                 UserName = CDB.GetOneFieldByCondition(CN, "Users", "Name + ' ' + Family as UserFullName", "UserNum =" + tmpNum);
                                 item1.SubItems[8].Text = UserName;
                             }
-                            if (File.Exists(CurrentFolder) == true)
+                            if (File.Exists(CurrentFile) == true)
                             {
-                                MyFI = new FileInfo(CurrentFolder);
+                                MyFI = new FileInfo(CurrentFile);
                                 MyFileSize = CF.GetShortName_FileSize(MyFI.Length);
                                 item1.SubItems[3].Text = MyFileSize;
                                 if (DateTime.TryParse(MyFI.LastWriteTime.ToString(), out tempDate) == true)
                                 {
                                     item1.SubItems[9].Text = tempDate.ToShortDateString() + " | " + tempDate.ToShortTimeString();
                                 }
-                                CI.SetIconToListViewItem_FromWindowsOriginalIcon(item1, CurrentFolder, imglist, MyHandle);
+                                CI.SetIconToListViewItem_FromWindowsOriginalIcon(item1, CurrentFile, imglist, MyHandle);
                             }
                             else
                             { item1.Font = new Font("Arial", 9, FontStyle.Strikeout); }
@@ -667,7 +666,7 @@ namespace DocitOutlookAddIn
             {
                 if (objMItem.Attachments.Count > 0)
                 {
-                    string TmpFolder = "";
+                    string TmpFile = "";
                     string MyFileName = "";
                     if (chklst.CheckedItems.Count == 0) { MessageBox.Show("לא סומנו קבצים !", "שמירת קבצים מצורפים", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, MessageBoxOptions.RightAlign | MessageBoxOptions.RtlReading); return 0; }
                     for (int i = 0; i < chklst.CheckedItems.Count; i++)
@@ -675,8 +674,8 @@ namespace DocitOutlookAddIn
                         MyFileName = chklst.CheckedItems[i].ToString();
                         if (SaveMailItem(MyFileName, e, TempFolder) == true)
                         {
-                            TmpFolder = GetPathInFolder(TempFolder, MyFileName);
-                            if (CopyFileToDestFolder(ClassPubVars.ConnStr, ClassPubVars.UserNum, 0, DestCardNum, DestCardFileNum, TmpFolder, DestFolder, false, ReplaceExistFiles) == true)
+                            TmpFile = GetPathInFolder(TempFolder, MyFileName);
+                            if (CopyFileToDestFolder(ClassPubVars.ConnStr, ClassPubVars.UserNum, 0, DestCardNum, DestCardFileNum, TmpFile, DestFolder, false, ReplaceExistFiles) == true)
                             {
                                 Res++;
                             }
