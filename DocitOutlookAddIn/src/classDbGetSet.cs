@@ -32,7 +32,7 @@ namespace DocitOutlookAddIn
             bool res = false;
             ClassPubVars.ClickOnceLocation = GetClickOnceLocation();
             Microsoft.Win32.RegistryKey regkey = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(@"SOFTWARE\Sybebex\Docit");
-            string inifilepath = ""; if (regkey != null) { inifilepath = regkey.GetValue("InstallPath").ToString(); };
+            string inifilepath = ""; if (regkey != null) { inifilepath = regkey.GetValue("InstallPath").ToString(); }
             ClassPubVars.inifilename = inifilepath + @"\" + "Settings.ini";
             if (System.IO.File.Exists(ClassPubVars.inifilename) == true)
             {
@@ -61,7 +61,7 @@ namespace DocitOutlookAddIn
             ClassPubVars.DataBaseFolder = IniFile.IniReadValue("DataBase", "DataBaseFolder");
             ClassPubVars.MainFolder = IniFile.IniReadValue("Folders", "MainFolder");
             ClassPubVars.ScanFolder = IniFile.IniReadValue("Folders", "ScanFolder");
-            ClassPubVars.LastFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal); ;
+            ClassPubVars.LastFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             ClassPubVars.FilesFolder = IniFile.IniReadValue("Folders", "FilesFolder");
             ClassPubVars.ProgrammerUserName = IniFile.IniReadValue("Programmer", "UserName");
             ClassPubVars.ProgrammerPassword = IniFile.IniReadValue("Programmer", "Password");
@@ -103,7 +103,7 @@ namespace DocitOutlookAddIn
                     DataRow dr = dt.Rows[0];
                     if (UserPass == dr["Password"].ToString())
                     {
-                        Byte.TryParse(dr["UserNum"].ToString(), out ClassPubVars.UserNum); ;
+                        Byte.TryParse(dr["UserNum"].ToString(), out ClassPubVars.UserNum);
                         ClassPubVars.UserName = dr["UserName"].ToString();
                         ClassPubVars.UserPassword = dr["Password"].ToString();
                         Byte.TryParse(dr["UserType"].ToString(), out ClassPubVars.UserType);
@@ -141,7 +141,6 @@ namespace DocitOutlookAddIn
             sqlstr = sqlstr + " order by C_NUM asc";
             SqlCommand mycomd = new SqlCommand(sqlstr, CN);
             SqlDataReader SDR = mycomd.ExecuteReader();
-            DataTable dt = new DataTable();
             int MyClientNum = 0;
             string CardName = "";
             if (SDR.HasRows)
@@ -344,7 +343,6 @@ namespace DocitOutlookAddIn
             int MyDocNumber = 0;
             try
             {
-                if (CN.State == ConnectionState.Closed) CN.Open();
                 if (CN.State == ConnectionState.Closed) CN.Open();
                 string strSQLExec = "";
                 if (Action == "Insert") strSQLExec = "select * from Docs";
@@ -581,7 +579,6 @@ namespace DocitOutlookAddIn
             int tmpNum = 0;
             string UserName = "";
             ListViewItem item1; byte MyDocStatus = 0;
-            string MyFileNum = "";
             bool makeItemInVisibleDueToPermitions = false;
             lv.LargeImageList = imglist;
             lv.SmallImageList = imglist;

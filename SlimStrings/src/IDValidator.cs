@@ -65,7 +65,7 @@ namespace SlimStrings
             }
             else
             {
-                ValidHedStatus = "ת.ז. לא תקינה"; ;            
+                ValidHedStatus = "ת.ז. לא תקינה";            
                 return TzStatus.R_NOT_VALID;
             }
               
