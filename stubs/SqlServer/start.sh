@@ -8,7 +8,11 @@ ini="${1:-$here/../../DocitOutlookAddIn/Settings.ini}"
 more=(); for sql in "${@:2}"; do more+=(-f "$sql"); done
 value() { sed -n "s/^$1 *= *//p" "$ini" | tr -d '\r' | head -n 1; }
 user="$(value UserName)"; password="$(value Password)"; database="$(value DataBaseName)"
-pg_ctlcluster 15 main status >/dev/null 2>&1 || pg_ctlcluster 15 main start
+# A machine stopped with the server running leaves its pid and lock files, whose PID may be another process's now.
+if ! pg_isready -q; then
+  rm -f /var/lib/postgresql/15/main/postmaster.pid /var/run/postgresql/.s.PGSQL.5432.lock
+  pg_ctlcluster 15 main start
+fi
 runuser -u postgres -- psql -q -v ON_ERROR_STOP=1 -v u="$user" -v p="$password" -v d="$database" <<'SQL'
 SELECT format('CREATE ROLE %I LOGIN PASSWORD %L', :'u', :'p') WHERE NOT EXISTS (SELECT FROM pg_roles WHERE rolname = :'u')\gexec
 SELECT format('CREATE DATABASE %I OWNER %I ENCODING UTF8 TEMPLATE template0', :'d', :'u') WHERE NOT EXISTS (SELECT FROM pg_database WHERE datname = :'d')\gexec
